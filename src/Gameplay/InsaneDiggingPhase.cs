@@ -1,5 +1,5 @@
 using HeroNamespace;
-using Welnora;
+using InputManager = Welnora.InputManager;
 using DG.Tweening;
 using UnityEngine;
 

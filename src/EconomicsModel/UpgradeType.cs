@@ -1,0 +1,9 @@
+namespace EconomicsModel
+{
+    public enum UpgradeType
+    {
+        Laser,
+        Capacity,
+        OfflineEarnings
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gameplay
+{
+    public enum CellCore
+    {
+        Empty,
+        Mineral,
+        Tnt
+    }
+}

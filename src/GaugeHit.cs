@@ -1,0 +1,7 @@
+public enum GaugeHit
+{
+    Ok,
+    Good,
+    Perfect,
+    Insane
+}

@@ -1,0 +1,11 @@
+public enum NeighbourNames
+{
+    Top,
+    TopRight,
+    Right,
+    BottomRight,
+    Bottom,
+    BottomLeft,
+    Left,
+    TopLeft
+}

@@ -1,0 +1,8 @@
+namespace Welnora.InputManager
+{
+    public enum InputType
+    {
+        Left = 0,
+        Right = 1
+    }
+}
