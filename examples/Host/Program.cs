@@ -41,7 +41,8 @@ namespace Host
 
                 try
                 {
-                    if (!Run(words))
+                    // Application.Quit (the reset button) ends the program too.
+                    if (!Run(words) || Engine.QuitRequested)
                     {
                         break;
                     }

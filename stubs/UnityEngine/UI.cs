@@ -32,7 +32,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 a);
     public delegate void UnityAction<T0, T1>(T0 a, T1 b);
-    public delegate void UnityAction<T0, T1, T2>(T0 a, T1 b, T2 c);
 
     /// <summary>Listeners added at run time; an Instantiate copy starts with none.</summary>
     [Serializable]
@@ -42,7 +41,6 @@ namespace UnityEngine.Events
         internal void Add(Delegate d) { if (d != null) listeners.Add(d); }
         internal void Remove(Delegate d) => listeners.Remove(d);
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetPersistentEventCount() => 0;
         internal void Fire(Action<Delegate> call)
         {
             foreach (var d in listeners.ToArray())
@@ -63,13 +61,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> a) => Remove(a);
         public void Invoke(T0 a) => Fire(d => ((UnityAction<T0>)d)(a));
     }
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> a) => Add(a);
-        public void RemoveListener(UnityAction<T0, T1> a) => Remove(a);
-        public void Invoke(T0 a, T1 b) => Fire(d => ((UnityAction<T0, T1>)d)(a, b));
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -85,12 +76,7 @@ namespace UnityEngine.EventSystems
     {
         public virtual bool IsActive() => isActiveAndEnabled;
     }
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject g) => currentSelectedGameObject = g;
-    }
+    public class EventSystem : UIBehaviour { public static EventSystem current { get; set; } }
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
@@ -103,13 +89,11 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
         public int pointerId { get; set; }
         public int clickCount { get; set; } = 1;
         public InputButton button { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public bool eligibleForClick { get; set; } = true;
     }
 }
 
@@ -126,9 +110,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => go.GetComponentInParent<Canvas>(true);
         public virtual void SetNativeSize() { }
-        public void SetAllDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) => color = target;
     }
     public class MaskableGraphic : Graphic { public bool maskable = true; }
 
@@ -146,8 +127,6 @@ namespace UnityEngine.UI
         /// <summary>Sizes the rect to the sprite's pixel size.</summary>
         public override void SetNativeSize() { if (sprite is not null && rectTransform is not null) rectTransform.sizeDelta = sprite.rect.size; }
     }
-    public class RawImage : MaskableGraphic { public Texture texture; public Rect uvRect = new Rect(0, 0, 1, 1); }
-
     public enum HorizontalWrapMode { Wrap, Overflow }
     public enum VerticalWrapMode { Truncate, Overflow }
     public class Text : MaskableGraphic
@@ -163,18 +142,12 @@ namespace UnityEngine.UI
         public HorizontalWrapMode horizontalOverflow;
         public VerticalWrapMode verticalOverflow;
     }
-    public class Outline : MonoBehaviour { public Color effectColor = Color.black; public Vector2 effectDistance = new Vector2(1, -1); }
-    public class Shadow : Outline { }
-
     /// <summary>Interactable unless switched off or a CanvasGroup above says not interactable.</summary>
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Graphic targetGraphic;
-        public Transition transition = Transition.ColorTint;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
         [NoCopy] protected bool isPointerDown, isPointerInside;
         public virtual bool IsInteractable()
         {
@@ -196,7 +169,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerUp(PointerEventData eventData) => isPointerDown = false;
         public virtual void OnPointerEnter(PointerEventData eventData) => isPointerInside = true;
         public virtual void OnPointerExit(PointerEventData eventData) => isPointerInside = false;
-        public virtual void Select() { if (EventSystem.current) EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
     /// <summary>onClick fires on a click only while the button is active and interactable.</summary>
@@ -212,25 +184,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public bool _isOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn { get => _isOn; set { if (_isOn == value) return; _isOn = value; onValueChanged.Invoke(value); } }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
-    }
-
-    public class Slider : Selectable
-    {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public float minValue, maxValue = 1, _value;
-        public bool wholeNumbers;
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float value { get => _value; set { var v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue); if (v == _value) return; _value = v; onValueChanged.Invoke(v); } }
-        public float normalizedValue { get => maxValue == minValue ? 0 : (value - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
-    }
-
     public class CanvasScaler : UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
@@ -241,32 +194,4 @@ namespace UnityEngine.UI
         public float matchWidthOrHeight, scaleFactor = 1, referencePixelsPerUnit = 100;
     }
     public class GraphicRaycaster : UIBehaviour { public bool ignoreReversedGraphics = true; }
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
-    public class RectMask2D : UIBehaviour { }
-
-    public class LayoutGroup : UIBehaviour { public RectOffset padding = new RectOffset(); public TextAnchor childAlignment; }
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; public bool childControlWidth, childControlHeight, childForceExpandWidth = true, childForceExpandHeight = true; }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize = new Vector2(100, 100), spacing; }
-    public class LayoutElement : UIBehaviour { public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1; public bool ignoreLayout; }
-    public class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit, verticalFit;
-    }
-    public static class LayoutRebuilder { public static void ForceRebuildLayoutImmediate(RectTransform r) { } public static void MarkLayoutForRebuild(RectTransform r) { } }
-}
-
-namespace UnityEngine
-{
-    [Serializable]
-    public class RectOffset
-    {
-        public int left, right, top, bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
-    }
 }
