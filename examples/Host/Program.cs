@@ -119,7 +119,7 @@ namespace Host
             var screen = new StringBuilder();
             foreach (var go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy)
+                if (!go.activeInHierarchy || IsFadedOut(go.transform))
                 {
                     continue;
                 }
@@ -138,6 +138,12 @@ namespace Host
             }
 
             return screen.ToString();
+        }
+
+        private static bool IsFadedOut(Transform transform)
+        {
+            var group = transform.GetComponent<CanvasGroup>();
+            return (group != null && group.alpha == 0) || (transform.parent != null && IsFadedOut(transform.parent));
         }
 
         private static string PathOf(Transform transform)
