@@ -33,7 +33,6 @@ namespace Welnora.Core.UI
             foreach (var popupAnimation in _animations)
             {
                 var promise = new Promise();
-                popupAnimation.Show();
                 System.Action showCompleteAction = null;
                 showCompleteAction = () =>
                 {
@@ -41,6 +40,7 @@ namespace Welnora.Core.UI
                     promise.Resolve();
                 };
                 popupAnimation.ShowComplete += showCompleteAction;
+                popupAnimation.Show();
                 showAnimationCompletePromises.Add(promise);
             }
             Promise.All(showAnimationCompletePromises).Done(ShowAnimationEnd);

@@ -44,6 +44,7 @@ namespace Welnora.Core.UI
 			{
 				_popupsHistory.RemoveAt(_popupsHistory.Count - 1);
 				string popupId = _popupsHistory[_popupsHistory.Count - 1];
+				_popupsHistory.RemoveAt(_popupsHistory.Count - 1);
 				ShowPopup(popupId);
 			}
 			else
