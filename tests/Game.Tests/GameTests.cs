@@ -118,6 +118,7 @@ namespace Game.Tests
             Assert.False(IsActive("Canvas/UpgradeButtons"));
             Engine.Run(2f);
             Assert.Equal("25%", Text("Canvas/DoubleEarning/TextContainer/TxtPercentage"));
+            Assert.Equal(0.25f, Find("Canvas/DoubleEarning/ProgressBar/Fill").GetComponent<Image>().fillAmount, 3);
             Assert.NotNull(GameManager.Instance.CollectedMinerals);
             NoErrors();
         }
@@ -319,6 +320,8 @@ namespace Game.Tests
             var payout = GameManager.Instance.GetEarnedCoins() + GameManager.Instance.GetNewItemsBonus();
             Assert.Equal("$" + payout.ToString("#,#0"), Text("Popups/EndPopup/TxtScore"));
             Assert.False(Find("Popups/EndPopup/BtnDouble").GetComponent<Button>().interactable);
+            Engine.Run(0.5f);
+            Assert.Equal(depth / 40f, Find("Popups/EndPopup/ProgressBar/Fill").GetComponent<Image>().fillAmount, 3);
 
             Press("Popups/EndPopup/BtnCollect");
             Engine.Run(1.5f);
@@ -374,6 +377,7 @@ namespace Game.Tests
             Assert.Equal(1, Economics.GetOfflineEarningLevel());
             Assert.Equal(0, GameState.Instance.CommonStates.GetBestScoreDepth());
             Assert.Equal("$230", Text(LaserPrice));
+            Assert.Equal("ZoneBackground1(Clone)", ZoneBgManager.Instance.transform.Cast<Transform>().Single().name);
             Assert.True(IsActive("Canvas/Gauge"));
             NoErrors();
         }
