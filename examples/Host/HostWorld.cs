@@ -278,8 +278,11 @@ namespace Host
             var nextZone = Ui("BtnNextZone", dev).AddComponent<NextZoneButton>();
             nextZone.gameObject.AddComponent<Button>().onClick.AddListener(nextZone.ToTheNextZone);
 
-            // Added last: its Awake looks up the children above.
-            canvas.AddComponent<GameUIManager>();
+            // Added last: its Awake looks up the children above. The developer buttons refresh the
+            // upgrade buttons after their change, as a second listener.
+            var gameUi = canvas.AddComponent<GameUIManager>();
+            addMoney.GetComponent<Button>().onClick.AddListener(gameUi.UpdateLevelUI);
+            nextZone.GetComponent<Button>().onClick.AddListener(gameUi.UpdateLevelUI);
             return root;
         }
 

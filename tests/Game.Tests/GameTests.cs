@@ -468,11 +468,13 @@ namespace Game.Tests
             Launch();
             Press("Canvas/DevButtons/BtnAddMoney");
             Assert.Equal(100000, Coins);
+            Assert.True(Find(BtnLaser).GetComponent<Button>().interactable);
             Economics.BuyUpgrade(UpgradeType.Laser);
 
             Press("Canvas/DevButtons/BtnNextZone");
             Assert.Equal(1, GameState.Instance.CommonStates.GetCurrentZoneIndex());
             Assert.Equal(0, Economics.GetLaserEnergyLevel());
+            Assert.Equal("$230", Text(LaserPrice));
             GameState.Instance.CommonStates.SetCurrentZoneIndex(6);
             Press("Canvas/DevButtons/BtnNextZone");
             Assert.Equal(0, GameState.Instance.CommonStates.GetCurrentZoneIndex());
