@@ -33,8 +33,8 @@ public class GameController : MonoBehaviour
 
     public void Awake()
     {
-        // Only the first instance registers itself and is kept across the load of Main; a later
-        // copy leaves Instance and the frame rate untouched.
+        // Only the first instance registers itself; a later copy leaves Instance and the frame
+        // rate untouched.
         if (Instance == null)
         {
             Instance = this;
