@@ -154,20 +154,17 @@ namespace Host
             }).transform);
 
             var content = PoolManager.Pools.Create("CellsContent");
-            content.AddPrefab(Engine.CreatePrefab("Soil", root =>
+            foreach (var soil in new[] { "Soil", "SoilGrass" })
             {
-                root.AddComponent<MeshFilter>();
-                root.AddComponent<MeshRenderer>();
-                root.AddComponent<MaterialSetter>();
-                root.AddComponent<MeshSetter>();
-            }).transform);
-            content.AddPrefab(Engine.CreatePrefab("SoilGrass", root =>
-            {
-                root.AddComponent<MeshFilter>();
-                root.AddComponent<MeshRenderer>();
-                root.AddComponent<MaterialSetter>();
-                root.AddComponent<MeshSetter>();
-            }).transform);
+                content.AddPrefab(Engine.CreatePrefab(soil, root =>
+                {
+                    root.AddComponent<MeshFilter>();
+                    root.AddComponent<MeshRenderer>();
+                    root.AddComponent<MaterialSetter>();
+                    root.AddComponent<MeshSetter>();
+                }).transform);
+            }
+
             content.AddPrefab(Engine.CreatePrefab("EmptySoil", root =>
             {
                 foreach (var corner in new[] { "cornerTop", "cornerRight", "cornerBottom", "cornerLeft" })

@@ -53,9 +53,7 @@ namespace DG.Tweening
         // Alpha
         public static Tweener DOFade(this CanvasGroup g, float endValue, float duration) =>
             F(g, () => g.alpha, a => g.alpha = a, endValue, duration);
-        public static Tweener DOFade(this Image g, float endValue, float duration) =>
-            F(g, () => g.color.a, a => { var c = g.color; c.a = a; g.color = c; }, endValue, duration);
-        public static Tweener DOFade(this Text g, float endValue, float duration) =>
+        public static Tweener DOFade(this Graphic g, float endValue, float duration) =>
             F(g, () => g.color.a, a => { var c = g.color; c.a = a; g.color = c; }, endValue, duration);
         public static Tweener DOFade(this SpriteRenderer g, float endValue, float duration) =>
             F(g, () => g.color.a, a => { var c = g.color; c.a = a; g.color = c; }, endValue, duration);

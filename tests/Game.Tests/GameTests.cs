@@ -229,7 +229,7 @@ namespace Game.Tests
             tnt.gameObject.AddComponent<Tnt>();
             tnt.cellInfo.HasTnt = true;
             tnt.core = CellCore.Tnt;
-            var minerals = tnt.GetComponent<Neighbours>() != null ? NeighbourCells(tnt).Where(c => c.core == CellCore.Mineral).Sum(c => c.Reward) : 0;
+            var minerals = NeighbourCells(tnt).Where(c => c.core == CellCore.Mineral).Sum(c => c.Reward);
 
             Dig(false);
             Assert.All(NeighbourCells(tnt), cell => Assert.Equal(Config.CellType.Empty, cell.cellInfo.CellType));
