@@ -439,6 +439,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StatsDisplay_ShowsTheLastWholeSecondsFrameCount()
+        {
+            Play.NewWorld();
+            var text = BuildScene(() => new GameObject("Stats", typeof(Text), typeof(StatsDisplay))).GetComponent<Text>();
+
+            Engine.Run(0.5f);
+            Assert.Equal("0", text.text);
+            Engine.Run(0.6f);
+            // The engine's 60 frames a second.
+            Assert.Equal("60", text.text);
+        }
+
+        [Fact]
         public void Util_ParsesEnumsCaseSensitivelyAndComparesByX()
         {
             Play.NewWorld();

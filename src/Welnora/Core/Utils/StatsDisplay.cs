@@ -38,6 +38,7 @@ namespace Welnora.Core.Utils
 
 		void LateUpdate()
 		{
+			_text.text = _lastFPS.ToString();
 		}
 	}
 }
