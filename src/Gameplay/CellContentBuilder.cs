@@ -20,7 +20,7 @@ namespace Gameplay
         /// </summary>
         private RoundedCorners? _roundedCorners;
 
-        private void Start()
+        private void Awake()
         {
             _cell = GetComponent<Cell>();
         }

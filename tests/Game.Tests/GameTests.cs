@@ -272,8 +272,9 @@ namespace Game.Tests
         [Fact]
         public void AutoDig_DigsByItselfUntilTheRoundEnds()
         {
-            Launch();
-            Descend();
+            // An Insane hit: power digs grow the ground while cells beside the new ones are rebuilt.
+            Launch(seed: 11);
+            Descend(d => d < 0.05f);
             Assert.True(IsActive("Canvas/TopBar/BtnAutoDig"));
             Press("Canvas/TopBar/BtnAutoDig");
             Assert.False(IsActive("Canvas/TopBar/BtnAutoDig"));
