@@ -39,8 +39,7 @@ public class CameraController : MonoBehaviour
 
     public void MoveYTo(float position, float duration)
     {
-        // The duration argument is ignored; the move always takes 1.3 seconds.
-        transform.DOMoveY(position, 1.3f).SetEase(Ease.OutQuad).Play();
+        transform.DOMoveY(position, duration).SetEase(Ease.OutQuad).Play();
     }
 
     private void FollowTarget()

@@ -66,7 +66,7 @@ public class FloaterAnimation : MonoBehaviour
     private void AnimateTextForTnt()
     {
         Sequence sequence = DOTween.Sequence();
-        sequence.Append(transform.DOScale(1.4f, 0.3f)).SetEase(Ease.OutSine);
+        sequence.Append(transform.DOScale(1.4f, 0.3f).SetEase(Ease.OutSine));
         sequence.Append(transform.DOScale(1.1f, 0.1f));
         sequence.Append(_rectTransform.DOAnchorPosY(1500, 0.6f).SetEase(Ease.InQuint));
         // The fade starts at 0.95s, just before the 1.0s sequence of 0.3 + 0.1 + 0.6 seconds ends.

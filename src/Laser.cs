@@ -57,8 +57,7 @@ public class Laser : MonoBehaviour {
     public void StartAnimation()
     {
         electricAnimationPanel.gameObject.SetActive(true);
-        // This subscription is added on every call and never removed, so repeated calls run the
-        // finish handler more than once.
+        // The finish handler removes this subscription, so it runs once per call.
         electricAnimationPanel.AnimationFinishedEvent += OnElectricAnimationFinished;
     }
 
@@ -69,6 +68,7 @@ public class Laser : MonoBehaviour {
 
     private void OnElectricAnimationFinished()
     {
+        electricAnimationPanel.AnimationFinishedEvent -= OnElectricAnimationFinished;
         // The mask is sized before the animation trigger so the laser length matches the current
         // energy.
         InitLaserMask();

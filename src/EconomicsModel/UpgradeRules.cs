@@ -104,7 +104,8 @@ namespace EconomicsModel
             var levelUpPrice = upgradeData.Level == 0 ? (int) UpgradeConfig.Price : (int) CalculatePercentage(upgradeData.Price);
             var diff = levelUpPrice;
 
-            while (levelUpPrice <= balance)
+            // A step price truncated to zero stops the loop so it cannot count forever.
+            while (diff > 0 && levelUpPrice <= balance)
             {
                 numberOfPossibleUpgrades++;
                 SetCorrectPercentage(upgradeData.Level + numberOfPossibleUpgrades);

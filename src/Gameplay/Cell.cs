@@ -257,7 +257,7 @@ namespace Gameplay
 
             if (content)
             {
-                PoolManager.Pools["CellsContent"].Despawn(content, PoolManager.Pools["Cells"].group);
+                PoolManager.Pools["CellsContent"].Despawn(content, PoolManager.Pools["CellsContent"].group);
             }
         }
 

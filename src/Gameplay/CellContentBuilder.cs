@@ -7,7 +7,7 @@ namespace Gameplay
     /// <summary>
     /// Spawns and updates the pooled visual under the cell, named "Content", plus any TNT or
     /// mineral placed inside it. It compares the new type against the last one and recreates
-    /// content only when switching between empty and soil.
+    /// content only when switching between empty and soil, or to or from grass.
     /// </summary>
     public class CellContentBuilder : MonoBehaviour
     {
@@ -54,9 +54,10 @@ namespace Gameplay
             {
                 _roundedCorners = GetComponent<CellBuilder>().roundedCorners;
                 
-                // Soil content is rebuilt only when coming from empty or on first build;
-                // soil-to-soil changes only reshape the mesh.
-                if (!_previousCellType.HasValue || _previousCellType.Equals(CellType.Empty))
+                // Soil content is rebuilt when coming from empty, on first build, or when grass comes
+                // or goes (another prefab); other soil-to-soil changes only reshape the mesh.
+                if (!_previousCellType.HasValue || _previousCellType.Equals(CellType.Empty) ||
+                    _previousCellType.Equals(CellType.SoilWithGrass) != type.Equals(CellType.SoilWithGrass))
                 {
                     if (_previousCellType.HasValue)
                     {

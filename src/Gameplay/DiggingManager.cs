@@ -111,13 +111,13 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// Insane digging is used only while its count is positive. When the count reaches zero, an
-        /// insane phase is replaced with a normal phase that is not a first dig. Otherwise the
-        /// existing phase object is reused.
+        /// Insane digging is used only while its count is positive, replacing a normal phase. When
+        /// the count reaches zero, an insane phase is replaced with a normal phase that is not a
+        /// first dig. Otherwise the existing phase object is reused.
         /// </summary>
         private void InitDiggingPhase()
         {
-            if (InsaneDigsCount > 0 && _diggingPhase == null)
+            if (InsaneDigsCount > 0 && !(_diggingPhase is InsaneDiggingPhase))
             {
                 _diggingPhase = new InsaneDiggingPhase();
             }

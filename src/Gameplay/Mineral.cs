@@ -93,7 +93,7 @@ namespace Gameplay
                 case MineralId.Radio: { return "Radio"; }
                 case MineralId.OldCassette: { return "OldCassette"; }
                 case MineralId.Walkman: { return "Walkman"; }
-                case MineralId.Skate: { return "Uranium"; }
+                case MineralId.Skate: { return "Skate"; }
                 case MineralId.Coin: { return "Coin"; }
                 case MineralId.DoubleCoin: { return "DoubleCoin"; }
                 case MineralId.ClayPot: { return "ClayPot"; }

@@ -53,8 +53,8 @@ namespace Profile
         }
 
         /// <summary>
-        /// This resets the stored data but does not save it here. ShopStates keeps the data object
-        /// it read at construction.
+        /// This resets the stored data but does not save it here. ShopStates is built anew, as it
+        /// keeps the data object it read at construction.
         /// </summary>
         public void Reset()
         {
@@ -62,6 +62,7 @@ namespace Profile
             UserProfile.ResetPersistable<InventoryData>();
             UserProfile.ResetPersistable<EconomicsStatesData>();
             UserProfile.ResetPersistable<ShopStatesData>();
+            ShopStates = new ShopStates(UserProfile);
         }
     }
 

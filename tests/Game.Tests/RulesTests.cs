@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Config;
 using EconomicsModel;
 using Gameplay;
@@ -31,6 +32,12 @@ namespace Game.Tests
             // 200 then 240 fit in 500; the third level, 288 more, does not.
             Assert.Equal(2, price.CalculatePossibleUpgradeCount(new UpgradeData(0, 15, 0), 500));
             Assert.Equal(0, price.CalculatePossibleUpgradeCount(new UpgradeData(0, 15, 0), 199));
+            // A base price under one unit truncates every step to zero: the count stops there.
+            var cheap = new PercentageBasedRule(new UpgradeConfig(UpgradeType.Capacity, 0.5f, 15), isPriceRule: true);
+            cheap.AddUpgradePercentage(20);
+            var count = Task.Run(() => cheap.CalculatePossibleUpgradeCount(new UpgradeData(0, 15, 0), 100));
+            Assert.True(count.Wait(5000));
+            Assert.Equal(0, count.Result);
 
             var value = new PercentageBasedRule(Config, isPriceRule: false);
             value.AddUpgradePercentage(10);
@@ -103,6 +110,7 @@ namespace Game.Tests
             Assert.False(read.ShopStates.IsUnlocked(MineralId.Gold2));
 
             read.Reset();
+            Assert.False(read.ShopStates.IsUnlocked(MineralId.Gold1));
             Play.NewWorld(folder);
             Assert.Equal(0, GameState.Instance.DiggerBoyInventory.GetBalance());
             Assert.Equal(0, GameState.Instance.CommonStates.GetCurrentZoneIndex());
@@ -133,6 +141,9 @@ namespace Game.Tests
                 Assert.Equal(LayerType.Rock, ground.GetNextCellInfo(0, zone.Depth + zone.Layers[zone.Layers.Count - 2].Size).LayerType);
                 Assert.NotEqual(LayerType.Rock, ground.GetNextCellInfo(0, zone.Depth + zone.Layers[zone.Layers.Count - 2].Size - 1).LayerType);
             }
+
+            // A cell's mineral spawns its own prefab.
+            Assert.Equal("Skate", Mineral.MineralIdToPrefabName(MineralId.Skate));
         }
 
         [Fact]
