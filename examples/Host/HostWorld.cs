@@ -271,7 +271,7 @@ namespace Host
             var addMoney = Ui("BtnAddMoney", dev).AddComponent<AddMoneyButton>();
             addMoney.gameObject.AddComponent<Button>().onClick.AddListener(addMoney.AddMoney);
             var reset = Ui("BtnReset", dev).AddComponent<ResetButton>();
-            reset.gameObject.AddComponent<Button>().onClick.AddListener(reset.Reset);
+            reset.gameObject.AddComponent<Button>().onClick.AddListener(reset.ResetProgress);
             var nextZone = Ui("BtnNextZone", dev).AddComponent<NextZoneButton>();
             nextZone.gameObject.AddComponent<Button>().onClick.AddListener(nextZone.ToTheNextZone);
 

@@ -36,6 +36,11 @@ namespace UINamespace
 	        base.OnPointerUp(eventData);
 	        KillTween();
 	    }
+	    protected override void OnDisable()
+	    {
+	        base.OnDisable();
+	        KillTween();
+	    }
 
 	    public override void OnPointerDown(PointerEventData eventData)
 	    {
@@ -43,6 +48,7 @@ namespace UINamespace
 	        // With no listener set, no repeat tween starts.
 	        if (OnClick != null)
 	        {
+	            KillTween();
 	            _started = true;
 	            SendOnClickEvent();
 	            tween = DOVirtual.DelayedCall(0.2f, () =>

@@ -97,6 +97,8 @@ namespace UINamespace
                     foreach (var item in _discoveredItemsList)
                     {
                         RectTransform itemTransform = item.Value.GetComponent<RectTransform>();
+                        // A shift still running is finished first, so this one starts from its end.
+                        itemTransform.DOKill(true);
                         float paddingItemX = itemTransform.anchoredPosition.x;
                         // Until the strip reaches capacity all elements shift half a width, e.g.
                         // 60 for width 120; after that a full width.
@@ -118,6 +120,7 @@ namespace UINamespace
             // Entries are only ever added until ResetValues clears them all, so index _itemIndex -
             // 1 is read from Values.
             CollectedItemTopBar item = _discoveredItemsList.Values.ElementAt(_itemIndex - 1);
+            item.GetComponent<RectTransform>().DOKill(true);
             float itemX = item.GetComponent<RectTransform>().anchoredPosition.x;
 
             // Each new element sits one element width left of the previous one.

@@ -108,6 +108,7 @@ namespace UINamespace
             InputManager.Instance.gameObject.SetActive(true);
             base.HideComplete();
             RemoveListeners();
+            AdsManager.Instance.IncentivizedAdReceivedEvent -= OnIncentivizedAdReceived;
         }
 
         private void UpdateScoreText()

@@ -7,7 +7,7 @@ namespace UINamespace
         /// <summary>
         /// Resets saved progress, then quits; Quit is ignored in the editor.
         /// </summary>
-        public void Reset()
+        public void ResetProgress()
         {
             Profile.GameState.Instance.Reset();
             

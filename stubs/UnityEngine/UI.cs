@@ -75,6 +75,7 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() => isActiveAndEnabled;
+        protected virtual void OnDisable() { }
     }
     public class EventSystem : UIBehaviour { public static EventSystem current { get; set; } }
     public class BaseEventData

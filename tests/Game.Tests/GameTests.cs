@@ -97,12 +97,27 @@ namespace Game.Tests
             Engine.Run(1f);
             Assert.Equal(level, Economics.GetLaserEnergyLevel());
 
+            // A second finger on the held button: one release stops the repeats.
+            Engine.PointerDown(Find(BtnLaser));
+            Engine.PointerDown(Find(BtnLaser));
+            Engine.PointerUp(Find(BtnLaser));
+            level = Economics.GetLaserEnergyLevel();
+            Engine.Run(1f);
+            Assert.Equal(level, Economics.GetLaserEnergyLevel());
+
             Engine.PointerDown(Find(BtnLaser));
             Engine.Run(5f);
             Engine.PointerUp(Find(BtnLaser));
             Assert.Equal(16, Economics.GetLaserEnergyLevel());
             Assert.Equal("Max", Text(LaserLevel));
             Assert.False(Find(BtnLaser).GetComponent<Button>().interactable);
+
+            // Still held when the gauge starts the round: the hidden button stops buying.
+            Engine.PointerDown(Find("Canvas/UpgradeButtons/BtnCapacity"));
+            Press("Canvas/Gauge");
+            var coins = Coins;
+            Engine.Run(1f);
+            Assert.Equal(coins, Coins);
         }
 
         [Fact]
@@ -307,7 +322,7 @@ namespace Game.Tests
         [Fact]
         public void RoundEnd_ShowsTheEndScreenPaysOnCollectAndStartsOnNewGround()
         {
-            Launch(seed: 2);
+            Launch(seed: 5);
             var ground = Ground;
             Descend();
             var newMinerals = DigToEndPopup();
@@ -320,6 +335,9 @@ namespace Game.Tests
             Assert.True(GameManager.Instance.CollectedMinerals.All(m => GameState.Instance.ShopStates.IsUnlocked(m.id)));
             var payout = GameManager.Instance.GetEarnedCoins() + GameManager.Instance.GetNewItemsBonus();
             Assert.Equal("$" + payout.ToString("#,#0"), Text("Popups/EndPopup/TxtScore"));
+            // Three kinds found in a row stand one element width apart, centred.
+            var strip = Find("Canvas/DiscoveredMinerals").GetComponentsInChildren<CollectedItemTopBar>().Select(e => e.GetComponent<RectTransform>().anchoredPosition.x).ToArray();
+            Assert.Equal(Enumerable.Range(0, strip.Length).Select(k => (strip.Length - 1 - 2 * k) * 60f), strip);
             Assert.False(Find("Popups/EndPopup/BtnDouble").GetComponent<Button>().interactable);
             Engine.Run(0.5f);
             Assert.Equal(depth / 40f, Find("Popups/EndPopup/ProgressBar/Fill").GetComponent<Image>().fillAmount, 3);
