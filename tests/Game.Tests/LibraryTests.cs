@@ -226,6 +226,10 @@ namespace Game.Tests
             Assert.True(new[] { a, b, c }.All(p => p.Status == Popup.StatusHidden));
             controller.StartPopupSequence("S");
             Assert.Equal(Popup.StatusShown, a.Status);
+            // Back from the first popup leaves the sequence.
+            a.Hide(PopupController.ExitCodeBack);
+            Assert.Equal(Popup.StatusHidden, a.Status);
+            controller.StartPopupSequence("S");
             Assert.Equal("There is no sequence with such name", Assert.Throws<Exception>(() => controller.StartPopupSequence("none")).Message);
         }
 

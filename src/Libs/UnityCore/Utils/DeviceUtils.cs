@@ -30,8 +30,8 @@ namespace Libs.UnityCore.Utils
 			AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			AndroidJavaObject window = currentActivity.Call<AndroidJavaObject>("getWindow");
 			AndroidJavaObject view = window.Call<AndroidJavaObject>("getCurrentFocus");
-			AndroidJavaObject windowInset = view.Call<AndroidJavaObject>("getRootWindowInsets");
-			AndroidJavaObject displayCutout = windowInset.Call<AndroidJavaObject>("getDisplayCutout");
+			AndroidJavaObject windowInset = view?.Call<AndroidJavaObject>("getRootWindowInsets");
+			AndroidJavaObject displayCutout = windowInset?.Call<AndroidJavaObject>("getDisplayCutout");
 			int topInset = displayCutout == null ? 0 : displayCutout.Call<int>("getSafeInsetTop");
 
 			Debug.Log("[AndroidHasNotch] " + topInset);

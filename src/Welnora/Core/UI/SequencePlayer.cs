@@ -36,7 +36,7 @@ namespace Welnora.Core.UI
 		private void OnCurrentPopupHideEnd(string exitCode)
 		{
 			_currentPopup.HideEndEvent -= OnCurrentPopupHideEnd;
-			if (exitCode == PopupController.ExitCodeClose)
+			if (exitCode == PopupController.ExitCodeClose || exitCode == PopupController.ExitCodeBack && _popupsHistory.Count == 1)
 			{
 				IsCompleted = true;
 			}

@@ -11,14 +11,18 @@ namespace Welnora.Core.Utils
 		Rect _screenRect;
 
 		/// <summary>
-		/// The handler is never removed, so the static event keeps this component referenced after
-		/// it is destroyed.
+		/// The handler is removed in OnDestroy, so the static event does not keep this component.
 		/// </summary>
 		void Awake()
 		{
 			SetScreenRect();
 			ScreenObserver.OrientationChanged += OnOrientationChanged;
 			StartCoroutine(Clip());
+		}
+
+		void OnDestroy()
+		{
+			ScreenObserver.OrientationChanged -= OnOrientationChanged;
 		}
 
 		void OnOrientationChanged(Orientation obj)
