@@ -39,28 +39,26 @@ namespace Gameplay
 		{
 			IsPhaseOver = false;
 
-			var lowerLeftCell = _groundManager.GetCellUnder(_hero.position.col, _hero.position.row).GetComponent<Cell>();
-			var lowerCell = _groundManager.GetCellUnderLeft(_hero.position.col, _hero.position.row).GetComponent<Cell>();
+			var lowerCell = _groundManager.GetCellUnder(_hero.position.col, _hero.position.row).GetComponent<Cell>();
+			var lowerLeftCell = _groundManager.GetCellUnderLeft(_hero.position.col, _hero.position.row).GetComponent<Cell>();
 			var lowerRightCell = _groundManager.GetCellUnderRight(_hero.position.col, _hero.position.row).GetComponent<Cell>();
 
-			// The variable names do not match the getters: lowerLeftCell holds the cell straight
-			// under, lowerCell the one under-left.
-			if (lowerLeftCell.cellInfo.CellType.Equals(Config.CellType.Empty))
+			if (lowerCell.cellInfo.CellType.Equals(Config.CellType.Empty))
 			{
 				// A straight drop needs the cell under to be empty and at least one of the two
 				// diagonals too; otherwise a diagonal slide is tried first.
-				if (lowerCell.cellInfo.CellType.Equals(Config.CellType.Empty) || lowerRightCell.cellInfo.CellType.Equals(Config.CellType.Empty))
+				if (lowerLeftCell.cellInfo.CellType.Equals(Config.CellType.Empty) || lowerRightCell.cellInfo.CellType.Equals(Config.CellType.Empty))
 				{
-					_nextCell = lowerLeftCell;
+					_nextCell = lowerCell;
 					DropHeroDown();
 
 					return;
 				}
 			}
 
-			if (lowerCell.cellInfo.CellType.Equals(Config.CellType.Empty))
+			if (lowerLeftCell.cellInfo.CellType.Equals(Config.CellType.Empty))
 			{
-				_nextCell = lowerCell;
+				_nextCell = lowerLeftCell;
 				SlideHeroLeft();
 			}
 			else if (lowerRightCell.cellInfo.CellType.Equals(Config.CellType.Empty))
