@@ -76,7 +76,7 @@ namespace Gameplay
         {
             var position = _nextCell.transform.position;
             // The hero stands half a unit below the target cell's centre.
-            var heroPosition = new Vector3(position.x, position.y - .5f, _hero.transform.position.z);
+            var heroPosition = new Vector3(position.x, position.y - Hero.HeroVerticalShift, _hero.transform.position.z);
             // Ground is extended when the move starts, before the tween runs.
             _diggingManager.AddCells(_moveDirection);
             _hero.transform

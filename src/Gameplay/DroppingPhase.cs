@@ -97,8 +97,8 @@ namespace Gameplay
 		private void MoveToNextCell(Direction moveDirection)
 		{
 			var nextCellPosition = _nextCell.transform.position;
-			// The hero stands half a unit below the cell centre, matching Hero.HeroVerticalShift.
-			var newPosition = new Vector3(nextCellPosition.x, nextCellPosition.y - 0.5f, _hero.transform.position.z);
+			// The hero stands half a unit below the cell centre.
+			var newPosition = new Vector3(nextCellPosition.x, nextCellPosition.y - Hero.HeroVerticalShift, _hero.transform.position.z);
 
 			_diggingManager.AddCells(moveDirection);
 

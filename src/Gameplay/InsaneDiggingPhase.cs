@@ -99,7 +99,7 @@ namespace Gameplay
 			Cell nextCell = _thirdCell ? _thirdCell : _secondCell;
 
 			var nextCellPosition = nextCell.transform.position;
-			var newPosition = new Vector3(nextCellPosition.x, nextCellPosition.y - 0.5f, _hero.transform.position.z);
+			var newPosition = new Vector3(nextCellPosition.x, nextCellPosition.y - Hero.HeroVerticalShift, _hero.transform.position.z);
 
 			// Called twice because the hero descends two cells per move.
 			_diggingManager.AddCells(_moveDirection);
