@@ -18,9 +18,7 @@ namespace Gameplay
         public override void Start(InputType inputType)
         {
             IsPhaseOver = false;
-            // Input value 0 maps to direction 1, and every other value maps to 0. This depends on
-            // both enums keeping their order.
-            _moveDirection = (Direction) ((int) (inputType) == 0 ? 1 : 0);
+            _moveDirection = inputType == InputType.Left ? Direction.Left : Direction.Right;
             GetNextCell();
             _hero.InitHeroDiggingAnimation(_moveDirection);
             StartDigAnimation();
