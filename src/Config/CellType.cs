@@ -1,7 +1,7 @@
 namespace Config
 {
     /// <summary>
-    /// Shape of a ground cell. Empty is 0; row 0 of every zone is built as (CellType)1, the grass
+    /// Shape of a ground cell. Empty is 0; row 0 of every zone is built as SoilWithGrass, the grass
     /// surface.
     /// </summary>
     public enum CellType

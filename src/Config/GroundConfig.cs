@@ -65,9 +65,9 @@ namespace Config
                 return new CellInfo(currentLayer.Type, CellType.Empty);
             }
 
-            // Row 0 is always cell type 1, never a random type.
-            var randomType = row == 0 ? 1 : (int)currentLayer.GetRandomCellType();
-            cellInfo = new CellInfo(currentLayer.Type, (CellType)randomType);
+            // Row 0 is always grass, never a random type.
+            var cellType = row == 0 ? CellType.SoilWithGrass : currentLayer.GetRandomCellType();
+            cellInfo = new CellInfo(currentLayer.Type, cellType);
             cellInfo.HasTnt = currentLayer.GetRandomTntChance();
             // TNT and minerals exclude each other: a mineral is rolled only when there is no TNT.
             if (!cellInfo.HasTnt)
