@@ -22,7 +22,7 @@ public class Tnt : MonoBehaviour
         foreach (var neighbour in _neighbours.GetFirstRadiusNeighbours())
         {
             // Unity's bool conversion skips null entries and destroyed transforms.
-            if ((bool) neighbour)
+            if (neighbour)
             {
                 var cell = neighbour.GetComponent<Cell>();
                 cell.InstantlyCleanCell(false, 0f);

@@ -87,7 +87,7 @@ namespace Gameplay
         {
             var particlePrefab = PoolManager.Pools["Particles"].Spawn(GetMineralParticleTexture());
             // Drawn 0.3 below the cell centre at z -0.9, in front of the ground particle at z 0.5.
-            particlePrefab.transform.position = new Vector3(transform.position.x, transform.transform.position.y - 0.3f, -0.9f);
+            particlePrefab.transform.position = new Vector3(transform.position.x, transform.position.y - 0.3f, -0.9f);
             particlePrefab.GetComponent<ParticleSystem>().Play();
             var particle = particlePrefab.GetComponent<ParticleSystem>();
             // Returned to the pool after one run of the effect's main duration.
@@ -98,7 +98,7 @@ namespace Gameplay
         {
             // Prefab name is chosen by layer, e.g. layer value 2 spawns "CellDestroyingLayer2".
             var particlePrefab = PoolManager.Pools["Particles"].Spawn("CellDestroyingLayer" + (int)cellInfo.LayerType);
-            particlePrefab.transform.position = new Vector3(transform.position.x, transform.transform.position.y, 0.5f);
+            particlePrefab.transform.position = new Vector3(transform.position.x, transform.position.y, 0.5f);
             particlePrefab.transform.localEulerAngles = new Vector3(45, 90, -90);
             particlePrefab.GetComponent<ParticleSystem>().Play();
             var particle = particlePrefab.GetComponent<ParticleSystem>();

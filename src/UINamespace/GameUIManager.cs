@@ -298,7 +298,7 @@ namespace UINamespace
         {
             // The percentage is subtracted from 100, so a lower hit percentage means higher
             // accuracy.
-            float hitPercentage = Laser.Instance.GetGaugeHitPercentage(); ;
+            float hitPercentage = Laser.Instance.GetGaugeHitPercentage();
             return 100 - hitPercentage;
         }
 
