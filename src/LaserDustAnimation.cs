@@ -10,11 +10,11 @@ public class LaserDustAnimation : MonoBehaviour {
 
     private SpriteRenderer _glow;
 
-    public void Play(float positionX)
+    public void Play(float positionY)
     {
         _glow = transform.Find("Glow").GetComponent<SpriteRenderer>();
-        // The value passed in sets the Y coordinate, shifted by DustShift; X is always 0.
-        transform.position = new Vector3(0, positionX + DustShift, transform.position.z);
+        // The Y coordinate is shifted by DustShift; X is always 0.
+        transform.position = new Vector3(0, positionY + DustShift, transform.position.z);
         transform.GetComponent<ParticleSystem>().Play();
         Sequence seq = DOTween.Sequence();
         seq.Append(_glow.DOFade(0.5f, 0.2f));
