@@ -89,7 +89,6 @@ namespace Gameplay
         private float GetCellRowByPosition(float yPosition)
         {
             float yFromOrigin = 3.8f - yPosition;
-            Mathf.Clamp(Mathf.RoundToInt(yFromOrigin / 0.7f), 0, int.MaxValue);
             var row = Mathf.Clamp(Mathf.RoundToInt(yFromOrigin / 0.7f), 0, int.MaxValue);
 
             return row;
