@@ -43,10 +43,10 @@ public class Laser : MonoBehaviour {
     {
         // The mask height grows linearly with LaserEnergy. For example, energy 0 gives about 185.4
         // and energy 1 gives about 227.2.
-        double posAtZero = 41.77777099609375;
-        double heightAtZero = 143.62010192871094;
-        double perLevelEnergyFactor = GameManager.Instance.Hero.LaserEnergy + 1;
-        maskingSprite.transform.localScale = new Vector3(168, (float)(posAtZero * perLevelEnergyFactor + heightAtZero), 0);
+        double heightPerRow = 41.77777099609375;
+        double baseHeight = 143.62010192871094;
+        double rowCount = GameManager.Instance.Hero.LaserEnergy + 1;
+        maskingSprite.transform.localScale = new Vector3(168, (float)(heightPerRow * rowCount + baseHeight), 0);
     }
 
     public void DisableLaserPart()
